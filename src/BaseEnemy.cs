@@ -718,7 +718,7 @@ public class BaseEnemy : BaseItem
             }
             if (hasTimeUp)
             {
-                float maxCool = coolTimeList[0];
+                float maxCool = float.MinValue;
                 for (int i = 0; i < isCanLaunch.Count; i++)
                 {
                     if (isCanLaunch[i] && maxCool < coolTimeList[i])

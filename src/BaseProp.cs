@@ -1,0 +1,6 @@
+/// <summary>
+/// 道具父类
+/// </summary>
+public class BaseProp : BaseItem
+{
+}
