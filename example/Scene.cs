@@ -92,7 +92,8 @@ public static class Scene
     /// </summary>
     public static void Run(float seconds)
     {
-        for (int i = 0; i < System.Math.Round(seconds / FrameTime); i++)
+        long frames = (long)System.Math.Round(seconds / FrameTime);
+        for (long i = 0; i < frames; i++)
         {
             Time.Advance(FrameTime);
         }
