@@ -138,7 +138,10 @@ public class BaseEnemy : BaseItem
         else if (!isEnterView && other.tag.CompareTo("ViewCollider") == 0)
         {
             isEnterView = true;
-            StartCoroutine(this.IEDelayLanunc());
+            // Re-entering the view restarts the delay and the firing loop instead of adding another.
+            StopCoroutine("IEDelayLanunc");
+            StopCoroutine("StartLaunch");
+            StartCoroutine("IEDelayLanunc");
         }
         // This check is separate from the Player/view branch, so an energy sphere hits even while
         // other tags are handled; 1000 damage goes through BeAttack and so has no effect before
@@ -172,7 +175,7 @@ public class BaseEnemy : BaseItem
         // other enemies rely on Attack() or a subclass to fire.
         if (this.isAutoAttack == true && isAttackEnterView && !isMissileEnemy)
         {
-            StartCoroutine(this.StartLaunch());
+            StartCoroutine("StartLaunch");
         }
     }
     // 碰撞检测

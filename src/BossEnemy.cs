@@ -75,7 +75,7 @@ public class BossEnemy : BaseEnemy
             float waitTime = anim.lastTime;//等待时间
             float cal = 0f;
             bool isCheck = false;
-            while (cal < waitTime)
+            while (cal < waitTime || !isCheck)
             {
                 while (GameData.Instance.IsPause)
                 {

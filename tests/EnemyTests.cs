@@ -54,7 +54,7 @@ public class EnemyTests : IDisposable
     }
 
     [Fact]
-    public void View_StartsAutoFireAfter1_7Seconds_ExitClearsIt()
+    public void View_StartsAutoFireAfter1_7Seconds_ExitClearsIt_ReentryRestartsIt()
     {
         BaseEnemy enemy = InView("Enemy01");
         Assert.True(enemy.isEnterView);
@@ -64,6 +64,11 @@ public class EnemyTests : IDisposable
         Assert.Single(Live("EnemyBullet1"));
         Scene.Send(enemy, "OnTriggerExit", "ViewCollider");
         Assert.False(enemy.isEnterView);
+        Scene.Send(enemy, "OnTriggerEnter", "ViewCollider");
+        Scene.Run(1.5f);
+        Assert.Single(Live("EnemyBullet1"));
+        Scene.Run(0.375f);
+        Assert.Equal(2, Live("EnemyBullet1").Length);
     }
 
     [Fact]
