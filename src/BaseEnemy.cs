@@ -139,9 +139,9 @@ public class BaseEnemy : BaseItem
         {
             isEnterView = true;
             // Re-entering the view restarts the delay and the firing loop instead of adding another.
-            StopCoroutine("IEDelayLanunc");
+            StopCoroutine("IEDelayLaunch");
             StopCoroutine("StartLaunch");
-            StartCoroutine("IEDelayLanunc");
+            StartCoroutine("IEDelayLaunch");
         }
         // This check is separate from the Player/view branch, so an energy sphere hits even while
         // other tags are handled; 1000 damage goes through BeAttack and so has no effect before
@@ -158,7 +158,7 @@ public class BaseEnemy : BaseItem
     /// Waits 1.7 seconds of unpaused time after entering view before auto-fire starts; paused
     /// frames do not count.
     /// </summary>
-    IEnumerator IEDelayLanunc()
+    IEnumerator IEDelayLaunch()
     {
         float timeCal = 0f;
         while (timeCal < 1.7f)

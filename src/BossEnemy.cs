@@ -25,7 +25,7 @@ public class BossEnemy : BaseEnemy
     public override void SetValue()
     {
         base.SetValue();
-        // The animation list must not be empty; IELoopAnimition indexes it and takes a modulo by
+        // The animation list must not be empty; IELoopAnimation indexes it and takes a modulo by
         // its count.
         this.animateList = EnemyValueData.Instance.GetAnimateList(this.id);
         this.delayTimeList = EnemyValueData.Instance.GetBulletDelay(this.id);
@@ -41,7 +41,7 @@ public class BossEnemy : BaseEnemy
             return;
         }
         base.PlayStay();
-        this.StartCoroutine("IELoopAnimition");
+        this.StartCoroutine("IELoopAnimation");
     }
 
 
@@ -49,7 +49,7 @@ public class BossEnemy : BaseEnemy
     /// 开启协程 循环动画 播放BOSS动作序列
     /// </summary>
     /// <returns></returns>
-    private IEnumerator IELoopAnimition()
+    private IEnumerator IELoopAnimation()
     {
         // anim.id picks both the bullet start point and the attack animation, and is
         // bounds-checked against bulletStartPos only.
