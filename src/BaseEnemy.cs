@@ -173,7 +173,7 @@ public class BaseEnemy : BaseItem
 
         // Auto-fire starts here only for non-missile enemies flagged to attack on entering view;
         // other enemies rely on Attack() or a subclass to fire.
-        if (this.isAutoAttack == true && isAttackEnterView && !isMissileEnemy)
+        if (this.isAutoAttack && isAttackEnterView && !isMissileEnemy)
         {
             StartCoroutine("StartLaunch");
         }
@@ -344,7 +344,7 @@ public class BaseEnemy : BaseItem
         isAttackEnterView = EnemyValueData.Instance.GetIsEnterViewAttack(id);
         dropCount = EnemyValueData.Instance.GetDropCount(id);
         dropType = EnemyValueData.Instance.GetDropType(id);
-        isShowHp = EnemyValueData.Instance.GetIsShowHp(id) > 0 ? true : false;
+        isShowHp = EnemyValueData.Instance.GetIsShowHp(id) > 0;
         isShowBossGift = false;
 
         //处理子弹
@@ -354,21 +354,20 @@ public class BaseEnemy : BaseItem
             Destroy(oldLaunchList[i]);
         }
 
-        List<int> tempList = EnemyValueData.Instance.GetBulletIDList(id);
+        List<int> bulletIdList = EnemyValueData.Instance.GetBulletIDList(id);
 
-        List<float> tempCoolTime = EnemyValueData.Instance.GetCoolTime(id);
-        List<float> tempBulletDelay = EnemyValueData.Instance.GetBulletDelay(id);
+        List<float> coolTimeList = EnemyValueData.Instance.GetCoolTime(id);
 
         bulletLaunchList.Clear();
-        // tempCoolTime must have at least as many entries as tempList, or indexing throws. Each
+        // coolTimeList must have at least as many entries as bulletIdList, or indexing throws. Each
         // launcher's delay is set to 0 here; the table's bullet delays are not applied to it.
-        for (int i = 0; i < tempList.Count; i++)
+        for (int i = 0; i < bulletIdList.Count; i++)
         {
             EnemyBulletBaseLaunch launch = this.gameObject.AddComponent<EnemyBulletBaseLaunch>();
-            launch.coolTime = tempCoolTime[i];
+            launch.coolTime = coolTimeList[i];
             launch.delay = 0f;
             launch.bulletDamage = this.damage;
-            launch.id = tempList[i];// 子弹的ID
+            launch.id = bulletIdList[i];// 子弹的ID
             bulletLaunchList.Add(launch);
             launch.Init();
         }

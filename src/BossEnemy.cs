@@ -88,7 +88,7 @@ public class BossEnemy : BaseEnemy
                 {
                     isCheck = true;
                     //索引++
-                    this.actionIndex = (++this.actionIndex) % this.animateList.Count;
+                    this.actionIndex = (this.actionIndex + 1) % this.animateList.Count;
                     anim = this.animateList[this.actionIndex];
                     if (this.bulletStartPos.Length > anim.id)
                     {
@@ -99,7 +99,7 @@ public class BossEnemy : BaseEnemy
                         this.curBulletDalayTime = this.delayTimeList[this.actionIndex];
                     }
                 }
-                cal += UnityEngine.Time.deltaTime;
+                cal += Time.deltaTime;
                 yield return null;
             }
         }
