@@ -385,8 +385,8 @@ public class BaseEnemy : BaseItem
     /// <summary>
     /// 播放攻击动画
     /// </summary>
-    /// <param name="actionIndex"></param>
-    public virtual void PlayAttackAnimate(int actionIndex = 0)
+    /// <param name="actionId"></param>
+    public virtual void PlayAttackAnimate(int actionId = 0)
     {
         if (animManager != null)
         {

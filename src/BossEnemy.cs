@@ -108,8 +108,8 @@ public class BossEnemy : BaseEnemy
     /// <summary>
     /// 播放攻击动画
     /// </summary>
-    /// <param name="actionIndex">动作索引</param>
-    public override void PlayAttackAnimate(int actionIndex)
+    /// <param name="actionId">动作ID</param>
+    public override void PlayAttackAnimate(int actionId)
     {
         if (animManager == null)
         {
@@ -117,7 +117,7 @@ public class BossEnemy : BaseEnemy
         }
 
         // Action ids above 2 fall back to idle.
-        switch (actionIndex)
+        switch (actionId)
         {
             case 0:
                 animManager.EnterToIdle();
